@@ -1,0 +1,207 @@
+using System;
+using TAPI;
+using System.IO;
+using LitJson;
+using System.Collections.Generic;
+
+namespace tAPI_Packer
+{
+    public class Program
+    {
+        public static void Main(string[] args)
+        {
+            try
+            {
+                TAPI.API.SetupVariablesOnce();
+                string pathBase = TAPI.Mods.pathDirModsSources;
+                string pathToSave = TAPI.Mods.pathDirModsUnsorted;
+                TAPI.Mods.modHashes = File.Exists(pathBase + "/.ModHashes.json") ?
+                    JsonMapper.ToObject(File.ReadAllText(pathBase + "/.ModHashes.json")) : JsonMapper.ToObject("{}");
+                if (!Directory.Exists(pathBase))
+                    Directory.CreateDirectory(pathBase);
+
+                if (!Directory.Exists(pathToSave))
+                    Directory.CreateDirectory(pathToSave);
+
+                string response = "";
+
+                if (args.Length > 0) //ARGUMENTS
+                {
+                    for (int i = 0; i < args.Length; i++)
+                    {
+                        string mod = args[i];
+                        if (!Directory.Exists(pathBase + "\\" + mod)) { Console.Error.Write("Directory " + mod + " does not exist!"); continue; }
+                        Console.WriteLine("Trying to build mod " + mod + "...");
+                        try
+                        {
+                            TAPI.ModsCompile.Compile(pathBase + "\\" + mod, pathToSave + "\\" + mod);
+                            Console.Write("Built " + mod + " successfully!");
+                        }
+                        catch (Exception e)
+                        {
+                            if (e is TAPI.ModsCompile.CompileException)
+                            {
+                                TAPI.ModsCompile.CompileException e_ = (TAPI.ModsCompile.CompileException)e;
+                                string basePath = e_.basePath.Replace('/', '\\');
+                                foreach (var problem in e_.problems)
+                                {
+                                    string path = problem.Item1.Replace('/', '\\');
+                                    Console.Error.WriteLine(path.Substring(basePath.Length));
+                                    string[] problems = problem.Item2.Split('\n');
+                                    foreach (string m in problems)
+                                    {
+                                        Console.Error.WriteLine("\t" + m);
+                                    }
+                                }
+                            }
+                            else
+                                Console.Error.WriteLine(e);
+                        }
+                    }
+                    return;
+                }
+                
+                
+                while (true)
+                {
+                    Console.Clear();
+                    Console.WriteLine($"{TAPI.API.MyName()} mod packer");
+                    string[] subdirs = Directory.GetDirectories(pathBase);
+                    if (subdirs.Length == 0)
+                    {
+                        Console.WriteLine("No mod sources. Press Enter to refresh");
+                        Console.ReadLine();
+                        continue;
+                    }
+                    Console.WriteLine("Type help or choose a mod to build:");
+
+                    for (int i = 0; i < subdirs.Length; i++)
+                    {
+                        Console.WriteLine(i + 1 + ": " + subdirs[i].Split('\\')[subdirs[i].Split('\\').Length - 1]);
+                    }
+                    List<int> choices = new List<int>();
+
+                    while (choices.Count < 1)
+                    {
+                        try
+                        {
+                            response = Console.ReadLine();
+
+                            string[] splits = response.Split(',');
+
+                            foreach (string s in splits)
+                            {
+                                int r;
+                                if (int.TryParse(s, out r))
+                                    choices.Add(r - 1);
+                            }
+                        }
+                        catch (Exception e)
+                        {
+                            Console.WriteLine(e.Message + "\n" + e.StackTrace);
+                            choices = new List<int>();
+                        }
+                    }
+                    try
+                    {
+                        List<int> entered = new List<int>();
+                        List<int> notEntered = new List<int>();
+                        for (int i = 0; i < choices.Count; i++)
+                        {
+                            int index = choices[i];
+                            if (index < subdirs.Length && index > -1)
+                            {
+                                Console.WriteLine("Trying to build mod " + (index + 1) + "...");
+
+                                try
+                                {
+                                    string[] paths = subdirs[index].Split('\\');
+                                    TAPI.ModsCompile.Compile(subdirs[index], pathToSave+"/"+paths[paths.Length - 1]);
+
+                                }
+                                catch (Exception e)
+                                {
+                                    if (e is TAPI.ModsCompile.CompileException)
+                                    {
+                                        TAPI.ModsCompile.CompileException e_ = (TAPI.ModsCompile.CompileException)e;
+                                        string basePath = e_.basePath.Replace('/', '\\');
+                                        foreach (var problem in e_.problems)
+                                        {
+                                            string path = problem.Item1.Replace('/', '\\');
+                                            Console.Error.WriteLine(path.Substring(basePath.Length));
+                                            string[] problems = problem.Item2.Split('\n');
+                                            foreach (string m in problems)
+                                            {
+                                                Console.Error.WriteLine("\t" + m);
+                                            }
+                                        }
+                                    }
+                                    else
+                                        Console.Error.WriteLine(e);
+
+
+                                    entered.Add(index);
+                                }
+                            }
+                            else
+                                notEntered.Add(index);
+
+                            Console.WriteLine();
+                            if (i == choices.Count - 1)
+                            {
+                                if (notEntered.Count == 0 && entered.Count == 0)
+                                {
+                                    Console.WriteLine("All mods built successfully!");
+                                }
+                                else
+                                {
+                                    string message = "There were some problems...";
+                                    if (notEntered.Count > 0)
+                                    {
+                                        message += " couldn't find choices: " + (notEntered[0] + 1);
+                                        for (int j = 1; j < notEntered.Count; j++)
+                                        {
+                                            message += "," + (notEntered[j] + 1);
+                                        }
+
+                                    }
+                                    if (notEntered.Count > 0 && entered.Count > 0)
+                                        message += " and";
+                                    if (entered.Count > 0)
+                                    {
+                                        string[] paths = subdirs[entered[0]].Split('\\');
+                                        string file = paths[paths.Length - 1];
+                                        message += " failed to compile: " + (entered[0] + 1) + " (" + file + ")";
+                                        for (int j = 1; j < entered.Count; j++)
+                                        {
+                                            paths = subdirs[entered[j]].Split('\\');
+                                            string file2 = paths[paths.Length - 1];
+
+                                            message += "," + (entered[j] + 1) + " (" + file2 + ")";
+                                        }
+                                    }
+                                    Console.Error.WriteLine(message);
+                                }
+                            }
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        Console.Error.WriteLine("\n" + e + "\n\n");
+                    }
+
+                    Console.WriteLine("Press Enter to clear console");
+                    Console.ReadLine();
+                }
+            }
+
+            catch (Exception ex)
+            {
+                Console.Error.WriteLine("Error:\n " + ex);
+                Console.Error.WriteLine("Press Enter to exit");
+                if (args.Length == 0)
+                    Console.ReadLine();
+            }
+        }
+    }
+}
