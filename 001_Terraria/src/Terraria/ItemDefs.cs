@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using TAPI;
-using Terraria.DataStructures;
 
 namespace Terraria
 {
