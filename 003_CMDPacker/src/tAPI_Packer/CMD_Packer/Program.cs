@@ -30,18 +30,18 @@ namespace tAPI_Packer
                     for (int i = 0; i < args.Length; i++)
                     {
                         string mod = args[i];
-                        if (!Directory.Exists(pathBase + "\\" + mod)) { Console.Error.Write("Directory " + mod + " does not exist!"); continue; }
+                        if (!Directory.Exists(pathBase + Path.DirectorySeparatorChar + mod)) { Console.Error.Write("Directory " + mod + " does not exist!"); continue; }
                         Console.WriteLine("Trying to build mod " + mod + "...");
                         try
                         {
-                            TAPI.ModsCompile.Compile(pathBase + "\\" + mod, pathToSave + "\\" + mod);
+                            TAPI.ModCompile.Compile(pathBase + Path.DirectorySeparatorChar + mod, pathToSave + Path.DirectorySeparatorChar + mod);
                             Console.Write("Built " + mod + " successfully!");
                         }
                         catch (Exception e)
                         {
-                            if (e is TAPI.ModsCompile.CompileException)
+                            if (e is TAPI.ModCompile.CompileException)
                             {
-                                TAPI.ModsCompile.CompileException e_ = (TAPI.ModsCompile.CompileException)e;
+                                TAPI.ModCompile.CompileException e_ = (TAPI.ModCompile.CompileException)e;
                                 string basePath = e_.basePath.Replace('/', '\\');
                                 foreach (var problem in e_.problems)
                                 {
@@ -77,7 +77,7 @@ namespace tAPI_Packer
 
                     for (int i = 0; i < subdirs.Length; i++)
                     {
-                        Console.WriteLine(i + 1 + ": " + subdirs[i].Split('\\')[subdirs[i].Split('\\').Length - 1]);
+                        Console.WriteLine(i + 1 + ": " + subdirs[i].Split(Path.DirectorySeparatorChar)[subdirs[i].Split(Path.DirectorySeparatorChar).Length - 1]);
                     }
                     List<int> choices = new List<int>();
 
@@ -115,15 +115,15 @@ namespace tAPI_Packer
 
                                 try
                                 {
-                                    string[] paths = subdirs[index].Split('\\');
-                                    TAPI.ModsCompile.Compile(subdirs[index], pathToSave+"/"+paths[paths.Length - 1]);
+                                    string[] paths = subdirs[index].Split(Path.DirectorySeparatorChar);
+                                    TAPI.ModCompile.Compile(subdirs[index], pathToSave+"/"+paths[paths.Length - 1]);
 
                                 }
                                 catch (Exception e)
                                 {
-                                    if (e is TAPI.ModsCompile.CompileException)
+                                    if (e is TAPI.ModCompile.CompileException)
                                     {
-                                        TAPI.ModsCompile.CompileException e_ = (TAPI.ModsCompile.CompileException)e;
+                                        TAPI.ModCompile.CompileException e_ = (TAPI.ModCompile.CompileException)e;
                                         string basePath = e_.basePath.Replace('/', '\\');
                                         foreach (var problem in e_.problems)
                                         {
@@ -169,12 +169,12 @@ namespace tAPI_Packer
                                         message += " and";
                                     if (entered.Count > 0)
                                     {
-                                        string[] paths = subdirs[entered[0]].Split('\\');
+                                        string[] paths = subdirs[entered[0]].Split(Path.DirectorySeparatorChar);
                                         string file = paths[paths.Length - 1];
                                         message += " failed to compile: " + (entered[0] + 1) + " (" + file + ")";
                                         for (int j = 1; j < entered.Count; j++)
                                         {
-                                            paths = subdirs[entered[j]].Split('\\');
+                                            paths = subdirs[entered[j]].Split(Path.DirectorySeparatorChar);
                                             string file2 = paths[paths.Length - 1];
 
                                             message += "," + (entered[j] + 1) + " (" + file2 + ")";
