@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
@@ -6,6 +7,7 @@ using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using FluentPath;
 using TAPI;
 using Xunit;
 
@@ -132,6 +134,30 @@ namespace Tests
 			Assert.Equal(Path.Combine(mod, "Code", "Broken.cs"), problem.Item1);
 			Assert.Equal(2, problem.Item2.Split('\n').Length);
 			Assert.Empty(Directory.GetFiles(Path.GetDirectoryName(output)));
+		}
+
+		[Fact]
+		public void TheBuilderWindowsFormWritesEachSourceAndTheProblemsToItsLog()
+		{
+			string mod = Mod(Tool.TempDir(), "Broken", "Good.cs", "class Good { }", "Broken.cs", "class Broken {");
+			var log = new StringWriter();
+			var progress = new System.Collections.Generic.List<float>();
+			TextWriter console = Console.Out;
+			Console.SetOut(log);
+			ModCompile.detailBuild = true;
+			try
+			{
+				var status = ModCompile.Compile(new FPath(mod), new FPath(Path.Combine(Tool.TempDir(), "Broken.tapimod")), progress.Add);
+				Assert.Equal(Path.Combine(mod, "Broken.cs"), Assert.Single(status.problems).Item1);
+			}
+			finally
+			{
+				ModCompile.detailBuild = false;
+				Console.SetOut(console);
+			}
+			Assert.Contains(Path.Combine(mod, "Good.cs"), log.ToString());
+			Assert.Contains(Path.Combine(mod, "Broken.cs") + Environment.NewLine + "(1,", log.ToString());
+			Assert.Equal(new[] { 0f, 1f }, progress);
 		}
 	}
 }

@@ -1,5 +1,8 @@
 // Stand-in for LitJson (no registry here serves it): the members that tAPI's tools call, handing the parsing and
 // the writing to Newtonsoft.Json.
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace LitJson
@@ -17,7 +20,28 @@ namespace LitJson
 
         public JsonData this[string key]
         {
+            get
+            {
+                if (!Has(key))
+                    throw new KeyNotFoundException("The key " + key + " is not in the object.");
+                return new JsonData(token[key]);
+            }
             set { token[key] = value.token; }
+        }
+
+        public JsonData this[int index]
+        {
+            get { return new JsonData(token[index]); }
+        }
+
+        public int Count
+        {
+            get { return token.Count(); }
+        }
+
+        public bool Has(string key)
+        {
+            return token is JObject && ((JObject)token).ContainsKey(key);
         }
 
         public string ToJson()
@@ -29,6 +53,16 @@ namespace LitJson
         {
             return new JsonData(new JValue(value));
         }
+
+        public static explicit operator string(JsonData data)
+        {
+            return (string)data.token;
+        }
+    }
+
+    public class JsonException : Exception
+    {
+        public JsonException(string message, Exception inner) : base(message, inner) { }
     }
 
     public static class JsonMapper

@@ -16,5 +16,10 @@ namespace TAPI
         {
             return "tAPI";
         }
+
+        public static string MyVersion()
+        {
+            return "r14";
+        }
     }
 }

@@ -1,7 +1,6 @@
 using System.Windows;
 using FluentPath;
 using Terraria;
-using Substrate.Core;
 
 namespace tAPI_Builder
 {

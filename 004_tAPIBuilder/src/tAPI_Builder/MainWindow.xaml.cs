@@ -10,7 +10,6 @@ using System.Windows.Media;
 using System.Diagnostics;
 using TAPI;
 using NETTerraria = Terraria;
-using Shanghai;
 using FluentPath;
 using Terraria;
 using System.Threading;
