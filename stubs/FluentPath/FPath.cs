@@ -47,10 +47,7 @@ namespace FluentPath
 
         public FPath Delete()
         {
-            if (Directory.Exists(path))
-                Directory.Delete(path, true);
-            else
-                File.Delete(path);
+            File.Delete(path);
             return this;
         }
 
