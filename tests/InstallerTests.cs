@@ -57,6 +57,14 @@ namespace Tests
 			string launcher = CompiledTerraria("[assembly: System.Reflection.AssemblyTitle(\"Game Launcher\")]\n");
 			Assert.Equal(0, Tool.Run("tAPIInstaller", Tool.TempDir(), "isGL3", launcher).code);
 			Assert.Equal(1, Tool.Run("tAPIInstaller", Tool.TempDir(), "isGL3", CompiledTerraria("")).code);
+			string missing = Tool.TempDir(), plain = Tool.TempDir();
+			File.WriteAllText(Path.Combine(plain, "Terraria.exe"), "abc");
+			foreach (string dir in new[] { missing, plain })
+			{
+				var run = Tool.Run("tAPIInstaller", Tool.TempDir(), "isGL3", dir);
+				Assert.Equal(1, run.code);
+				Assert.Equal("", run.error);
+			}
 		}
 
 		[Fact]

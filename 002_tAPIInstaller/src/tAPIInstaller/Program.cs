@@ -34,8 +34,10 @@ namespace TAPI {
 			}
 			if (args[0] == "isGL3") {
 				string pathToCheck = Path.Combine(args[1], "Terraria.exe");
+				if (!File.Exists(pathToCheck))
+					return 1;
 				FileVersionInfo info = FileVersionInfo.GetVersionInfo(pathToCheck);
-				if (!info.FileDescription.Equals("Game Launcher"))
+				if (!"Game Launcher".Equals(info.FileDescription))
 					return 1;
 				return 0;
 			}

@@ -140,7 +140,7 @@ namespace tAPI_Builder
 		{
 			FPath folder = new FPath(Environment.GetFolderPath(Environment.SpecialFolder.Personal)).Combine("My Games").Combine("Terraria").Combine("tAPI");
 			FPath mods = folder.Combine("Mods").Combine(source ? "Sources" : "Local");
-			Process.Start((string)mods);
+			Process.Start((string)mods.CreateDirectory());
 		}
 
 		private void BtnSelectAll_Click(object sender, RoutedEventArgs e)
