@@ -104,8 +104,8 @@ namespace tAPI_Packer
                     }
                     try
                     {
-                        List<int> entered = new List<int>();
-                        List<int> notEntered = new List<int>();
+                        List<int> failed = new List<int>();
+                        List<int> notFound = new List<int>();
                         for (int i = 0; i < choices.Count; i++)
                         {
                             int index = choices[i];
@@ -140,44 +140,44 @@ namespace tAPI_Packer
                                         Console.Error.WriteLine(e);
 
 
-                                    entered.Add(index);
+                                    failed.Add(index);
                                 }
                             }
                             else
-                                notEntered.Add(index);
+                                notFound.Add(index);
 
                             Console.WriteLine();
                             if (i == choices.Count - 1)
                             {
-                                if (notEntered.Count == 0 && entered.Count == 0)
+                                if (notFound.Count == 0 && failed.Count == 0)
                                 {
                                     Console.WriteLine("All mods built successfully!");
                                 }
                                 else
                                 {
                                     string message = "There were some problems...";
-                                    if (notEntered.Count > 0)
+                                    if (notFound.Count > 0)
                                     {
-                                        message += " couldn't find choices: " + (notEntered[0] + 1);
-                                        for (int j = 1; j < notEntered.Count; j++)
+                                        message += " couldn't find choices: " + (notFound[0] + 1);
+                                        for (int j = 1; j < notFound.Count; j++)
                                         {
-                                            message += "," + (notEntered[j] + 1);
+                                            message += "," + (notFound[j] + 1);
                                         }
 
                                     }
-                                    if (notEntered.Count > 0 && entered.Count > 0)
+                                    if (notFound.Count > 0 && failed.Count > 0)
                                         message += " and";
-                                    if (entered.Count > 0)
+                                    if (failed.Count > 0)
                                     {
-                                        string[] paths = subdirs[entered[0]].Split(Path.DirectorySeparatorChar);
+                                        string[] paths = subdirs[failed[0]].Split(Path.DirectorySeparatorChar);
                                         string file = paths[paths.Length - 1];
-                                        message += " failed to compile: " + (entered[0] + 1) + " (" + file + ")";
-                                        for (int j = 1; j < entered.Count; j++)
+                                        message += " failed to compile: " + (failed[0] + 1) + " (" + file + ")";
+                                        for (int j = 1; j < failed.Count; j++)
                                         {
-                                            paths = subdirs[entered[j]].Split(Path.DirectorySeparatorChar);
+                                            paths = subdirs[failed[j]].Split(Path.DirectorySeparatorChar);
                                             string file2 = paths[paths.Length - 1];
 
-                                            message += "," + (entered[j] + 1) + " (" + file2 + ")";
+                                            message += "," + (failed[j] + 1) + " (" + file2 + ")";
                                         }
                                     }
                                     Console.Error.WriteLine(message);
