@@ -182,24 +182,24 @@ namespace tAPI_Builder
 			TextBoxTextWriter tbtw = new TextBoxTextWriter(TbLogs, this.Dispatcher);
 			new Thread(() =>
 			{
-				TextWriter tmp = Console.Out;
+				TextWriter consoleOut = Console.Out;
 				Console.SetOut(tbtw);
 				Console.WriteLine();
 				try
 				{
 					var nameInternalName = new Dictionary<string, string>();
 					var toBuildReferences = new Dictionary<string, List<string>>();
-					foreach (string i in toBuild)
+					foreach (string mod in toBuild)
 					{
-						FPath sources = Main.SavePath.Combine("Mods").Combine("Sources").Combine(i);
+						FPath sources = Main.SavePath.Combine("Mods").Combine("Sources").Combine(mod);
 						FPath modInfo = sources.Combine("ModInfo.json");
 						List<string> modReferences = new List<string>();
 
 						JsonData jd = null;
 						try
 						{
-							jd = modInfo.Exists ? JsonMapper.ToObject(modInfo.Read()) : ModCompile.GenerateBlankModInfo(i);
-							nameInternalName[i] = (string)jd["internalName"];
+							jd = modInfo.Exists ? JsonMapper.ToObject(modInfo.Read()) : ModCompile.GenerateBlankModInfo(mod);
+							nameInternalName[mod] = (string)jd["internalName"];
 						}
 						catch (Exception ex)
 						{
@@ -214,7 +214,7 @@ namespace tAPI_Builder
 							}
 						}
 
-						toBuildReferences[i] = modReferences;
+						toBuildReferences[mod] = modReferences;
 					}
 					var order = new List<string>();
 					while (toBuild.Count != 0)
@@ -229,9 +229,9 @@ namespace tAPI_Builder
 							{
 								foreach (var r in references)
 								{
-									foreach (string _i in toBuild)
+									foreach (string other in toBuild)
 									{
-										if (nameInternalName[_i] == r)
+										if (nameInternalName[other] == r)
 										{
 											reference = false;
 											break;
@@ -289,11 +289,11 @@ namespace tAPI_Builder
 					disp.BeginInvoke(new Action(() => { PbTotal.Visibility = Visibility.Visible; }), System.Windows.Threading.DispatcherPriority.Normal, new object[0]);
 					int modNow = 0;
 					int successes = order.Count;
-					foreach (string i in order)
+					foreach (string mod in order)
 					{
 						Console.WriteLine();
 						Console.WriteLine("========================================");
-						Console.WriteLine("Building mod " + i);
+						Console.WriteLine("Building mod " + mod);
 						Console.WriteLine();
 
 						Action<float> CompileProgress = (f =>
@@ -313,9 +313,9 @@ namespace tAPI_Builder
 							}), System.Windows.Threading.DispatcherPriority.Normal, new object[0]);
 						});
 
-						FPath pathSource = Main.SavePath.Combine("Mods").Combine("Sources").Combine(i);
-						FPath pathMod = modLocal.Combine(i + ".tapimod");
-						FPath pathLocal = modLocal.Combine(i + ".tapi");
+						FPath pathSource = Main.SavePath.Combine("Mods").Combine("Sources").Combine(mod);
+						FPath pathMod = modLocal.Combine(mod + ".tapimod");
+						FPath pathLocal = modLocal.Combine(mod + ".tapi");
 						ModCompile.CompileStatus output = ModCompile.Compile(pathSource, pathMod, CompileProgress);
 						if (ModCompile.detailBuild)
 							Console.WriteLine();
@@ -330,7 +330,7 @@ namespace tAPI_Builder
 							Console.WriteLine("Done.");
 						else
 						{
-							Console.WriteLine("Failed to build " + i + ".");
+							Console.WriteLine("Failed to build " + mod + ".");
 							successes--;
 						}
 						disp.BeginInvoke(new Action(() =>
@@ -358,7 +358,7 @@ namespace tAPI_Builder
 					this.PbTotal.Visibility = this.PbTask.Visibility = Visibility.Hidden;
 					DpanelMods.IsEnabled = true;
 				}), System.Windows.Threading.DispatcherPriority.Normal, new object[0]);
-				Console.SetOut(tmp);
+				Console.SetOut(consoleOut);
 			}).Start();
 		}
 
